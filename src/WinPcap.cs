@@ -261,6 +261,9 @@ namespace EmuLaunch
         public static extern int pcap_findalldevs(ref IntPtr alldevsp, StringBuilder errbuf);
 
         [DllImport("wpcap.dll")]
+        public static extern int pcap_findalldevs_ex(string source, IntPtr auth, ref IntPtr alldevsp, StringBuilder errbuf);
+
+        [DllImport("wpcap.dll")]
         public static extern void pcap_freealldevs(IntPtr alldevsp);
 
         [DllImport("wpcap.dll")]
