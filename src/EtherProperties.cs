@@ -31,6 +31,7 @@ namespace EmuLaunch
         string theInterface = "No interface";
         [Category("Ethernet")]
         [DefaultValue("No interface")]
+        [ReadOnly(true)]
         [Description("Host network interface name")]
         public string Interface
         {
