@@ -90,12 +90,12 @@ namespace EmuLaunch.Tests
         }
 
         /// <summary>
-        /// Writes an executable script that appends its arguments to a file.
+        /// Writes an executable shell script.
         /// </summary>
-        public static string Recorder(string dir, string name, string record)
+        public static string Script(string dir, string name, string body)
         {
             string path = Path.Combine(dir, name);
-            File.WriteAllText(path, "#!/bin/sh\necho \"$*\" >> '" + record + "'\n");
+            File.WriteAllText(path, "#!/bin/sh\n" + body + "\n");
             Process.Start("chmod", "+x " + path).WaitForExit();
             return path;
         }

@@ -38,7 +38,7 @@ class Emulator
             return 1;
         }
 
-        Console.WriteLine("configuration " + args[0]);
+        Console.WriteLine("configuration " + args[0] + " in " + Environment.CurrentDirectory);
         foreach (Match m in Regex.Matches(text, @"scsi_(disk|cdrom)\s+(\w+)\s*\{[^}]*?file\s*=\s*'([^']*)'"))
             Console.WriteLine(m.Groups[2].Value + " image " + m.Groups[3].Value);
         foreach (Match m in Regex.Matches(text, @"serial\s+(\w+)\s*\{[^}]*?port\s*=\s*(\d+)"))
