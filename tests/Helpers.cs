@@ -43,7 +43,11 @@ namespace EmuLaunch.Tests
 
         public static void Click(object form, string item)
         {
-            Get<ToolStripItem>(form, item).PerformClick();
+            object control = Get<object>(form, item);
+            if (control is Button)
+                ((Button)control).PerformClick();
+            else
+                ((ToolStripItem)control).PerformClick();
         }
 
         public static TreeNode Node(MainForm form, string path)
