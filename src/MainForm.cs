@@ -420,6 +420,7 @@ namespace EmuLaunch
                 string text = string.Format("{0}:{1}:{2}", reader.FileName, reader.Line, e.ToString());
                 MessageBox.Show(text, "Failed to load configuration",
                                 MessageBoxButtons.OK, MessageBoxIcon.Error);
+                reader.Close();
                 return;
             }
             reader.Close();

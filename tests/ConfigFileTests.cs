@@ -135,6 +135,7 @@ namespace EmuLaunch.Tests
                 }
                 Assert.Same(system, UI.Tag<SystemProperties>(form, "system"));
                 Assert.Equal(1u, ((SystemProperties)system).NumCPUs);
+                File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
             }
         }
 
