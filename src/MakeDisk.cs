@@ -244,6 +244,7 @@ namespace EmuLaunch
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString(), "Failed to create the disk image file", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.Invoke(new VoidDelegate(EnableCreateButton));
                 return;
             }
 

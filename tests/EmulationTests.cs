@@ -93,6 +93,12 @@ namespace EmuLaunch.Tests
                     UI.Click(form, "theToolStop");
                 Assert.True(UI.WaitFor(() => Stopped(form)), UI.Status(form));
                 Assert.True(emulator.HasExited);
+                UI.Click(form, "theStartMenuItem");
+                Assert.Equal("Started", UI.Status(form));
+                Assert.True(UI.WaitFor(() => Read(Path.Combine(theDir, "vm.log")).Contains("emulation running")), Read(Path.Combine(theDir, "vm.log")));
+                using (new MessageBoxAnswer(DialogResult.Yes))
+                    UI.Click(form, "theToolStop");
+                Assert.True(UI.WaitFor(() => Stopped(form)), UI.Status(form));
             }
         }
 
