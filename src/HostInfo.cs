@@ -42,7 +42,8 @@ namespace EmuLaunch
 
             foreach (EtherInfo ether in EtherList)
             {
-                EtherInterfaceDictionary.Add(ether.Name, ether);
+                if (ether.Name != null)
+                    EtherInterfaceDictionary.Add(ether.Name, ether);
                 EtherDeviceDictionary.Add(ether.PcapDevice, ether);
             }
         }
@@ -50,8 +51,9 @@ namespace EmuLaunch
         public static string GetDeviceName(string pcap_device)
         {
             string guid = pcap_device.Substring(pcap_prefix.Count());
-            RegistryKey cxSubKey = Registry.LocalMachine.CreateSubKey("SYSTEM\\CurrentControlSet\\Control\\Network\\{4D36E972-E325-11CE-BFC1-08002BE10318}\\" + guid + "\\Connection", RegistryKeyPermissionCheck.ReadSubTree);
+            RegistryKey cxSubKey = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\Network\\{4D36E972-E325-11CE-BFC1-08002BE10318}\\" + guid + "\\Connection");
             string name = (string)cxSubKey.GetValue("Name");
+            cxSubKey.Close();
             return name;
         }
 
@@ -134,11 +136,13 @@ namespace EmuLaunch
                     {
                         EtherInfo interface_info = new EtherInfo();
 
+                        // The name carries the "rpcap://" scheme before the device.
+                        string device = c.name.Substring(c.name.IndexOf(pcap_prefix));
                         interface_info.PcapDevice = c.name;
                         interface_info.PcapDescription = c.description;
-                        interface_info.Name = GetDeviceName(c.name);
-                        interface_info.CurrentMac = GetCurrentMacAddr(interface_info.PcapDevice);
-                        interface_info.PermanentMac = GetPermanentMacAddr(interface_info.PcapDevice);
+                        interface_info.Name = GetDeviceName(device);
+                        interface_info.CurrentMac = GetCurrentMacAddr(device);
+                        interface_info.PermanentMac = GetPermanentMacAddr(device);
                         interface_info.RefCount = 0;
                         list.Add(interface_info);
                     }

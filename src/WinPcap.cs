@@ -121,17 +121,14 @@ namespace EmuLaunch
         public const int PCAP_IF_LOOPBACK = 1;
 
         [DllImport("wpcap.dll")]
-        public static extern String pcap_lookupdev(StringBuilder errbuf);
+        public static extern IntPtr pcap_lookupdev(StringBuilder errbuf);
 
         [DllImport("wpcap.dll")]
         public static extern int pcap_lookupnet(string device, ref uint netp, ref uint maskp, StringBuilder errbuf);
 
         public const int MODE_CAPT = 0;
         public const int MODE_STAT = 1;
-        /// <summary>
-        /// Same value as MODE_CAPT.
-        /// </summary>
-        public const int MODE_MON = 0;
+        public const int MODE_MON = 2;
 
         [DllImport("wpcap.dll")]
         public static extern IntPtr pcap_open_live(string device, int snaplen, int promisc, int to_ms, StringBuilder errbuf);
@@ -158,10 +155,10 @@ namespace EmuLaunch
         public static extern int pcap_dispatch(IntPtr p, int cnt, pcap_handler callback, IntPtr user);
 
         /// <summary>
-        /// Returns packet data as a string, which stops at the first zero byte.
+        /// Returns a pointer to the packet data, which stays owned by the library.
         /// </summary>
         [DllImport("wpcap.dll")]
-        public static extern string pcap_next(IntPtr p, ref pcap_pkthdr h);
+        public static extern IntPtr pcap_next(IntPtr p, ref pcap_pkthdr h);
 
         [DllImport("wpcap.dll")]
         public static extern int pcap_next_ex(IntPtr p, ref IntPtr pkt_header, ref IntPtr pkt_data);
@@ -185,23 +182,23 @@ namespace EmuLaunch
         public static extern void pcap_perror(IntPtr p, StringBuilder prefix);
 
         /// <summary>
-        /// The packet goes as a string, so it is converted from UTF-16 characters before sending.
+        /// The packet goes as its bytes, unconverted.
         /// </summary>
         [DllImport("wpcap.dll")]
-        public static extern int pcap_sendpacket(IntPtr p, string buf, int size);
+        public static extern int pcap_sendpacket(IntPtr p, byte[] buf, int size);
 
         [DllImport("wpcap.dll")]
-        public static extern String pcap_strerror(int error);
+        public static extern IntPtr pcap_strerror(int error);
 
         [DllImport("wpcap.dll")]
-        public static extern string pcap_geterr(IntPtr p);
+        public static extern IntPtr pcap_geterr(IntPtr p);
 
 
         [DllImport("wpcap.dll")]
         public static extern int pcap_datalink(IntPtr p);
 
         [DllImport("wpcap.dll")]
-        public static extern int pcal_list_datalinks(IntPtr p, ref int[] dlt_buf);
+        public static extern int pcap_list_datalinks(IntPtr p, ref IntPtr dlt_buf);
 
         [DllImport("wpcap.dll")]
         public static extern int pcap_set_datalink(IntPtr p, int dlt);
@@ -210,10 +207,10 @@ namespace EmuLaunch
         public static extern int pcap_datalink_name_to_val(string name);
 
         [DllImport("wpcap.dll")]
-        public static extern string pcap_datalink_val_to_name(int dlt);
+        public static extern IntPtr pcap_datalink_val_to_name(int dlt);
 
         [DllImport("wpcap.dll")]
-        public static extern string pcap_datalink_val_to_description(int dlt);
+        public static extern IntPtr pcap_datalink_val_to_description(int dlt);
 
         [DllImport("wpcap.dll")]
         public static extern int pcap_snapshot(IntPtr p);
@@ -267,7 +264,7 @@ namespace EmuLaunch
         public static extern void pcap_freealldevs(IntPtr alldevsp);
 
         [DllImport("wpcap.dll")]
-        public static extern String pcap_lib_version();
+        public static extern IntPtr pcap_lib_version();
 
 
     }
