@@ -104,7 +104,7 @@ namespace EmuLaunch
                 ControllerProperties cprop = (ControllerProperties)context.Instance;
                 uint num_slots = cprop.SystemInfo.NumSlots;
                 List<object> values = new List<object>();
-                values.Add("auto");
+                values.Add(DefaultSlot);
                 for (int i = 1; i <= num_slots; i++) {
                     values.Add(i);
                 }
@@ -127,7 +127,7 @@ namespace EmuLaunch
 
         [Description("SCSI ID of the controller.")]
         [DisplayName("SCSI ID")]
-        [DefaultValue(DefaultScsiId)]
+        [DefaultValue((object)DefaultScsiId)]
         [Category("SCSI emulation.")]
         [TypeConverter(typeof(ScsiIdTypeConverter))]
         public uint ScsiId {

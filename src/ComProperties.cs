@@ -15,7 +15,7 @@ namespace EmuLaunch
 
 		ushort thePort = 20000;
         [Category("COM/TTY")]
-        [DefaultValue(20000)]
+        [DefaultValue((object)(ushort)20000)]
         [Description("The TCP/IP port used to listen for a terminal emulator")]
         [DisplayName("Port")]
         public ushort Port

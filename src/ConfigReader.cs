@@ -435,11 +435,14 @@ namespace EmuLaunch
                   throw new Exception("end of input within a block comment");
                 if (r == '*')
                 {
-                  r = ReadChar();
+                  r = PeekChar();
                   if (r == -1)
                     throw new Exception("end of input within a block comment");
                   if (r == '/')
+                  {
+                    ReadChar();
                     break;
+                  }
                 }
               }
               continue;

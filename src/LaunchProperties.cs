@@ -175,6 +175,7 @@ namespace EmuLaunch
 				theVMParameters[name] = value;
 				Trace.WriteLine(String.Format("read parameter {0}: {1}", name, value));
 			}
+			p.Close();
 		}
 		catch(Exception x)
 		{

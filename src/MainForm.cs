@@ -1046,14 +1046,16 @@ namespace EmuLaunch
                 {
                     // The probe connection is opened and closed straight away; it only proves that
                     // something is listening on the port.
-                    TcpClient client = new TcpClient();
-                    client.NoDelay = true;
-                    client.ExclusiveAddressUse = true;
-                    client.LingerState.Enabled = true;
-                    client.LingerState.LingerTime = 0;
-                    client.Connect("127.0.0.1", port);
-                    client.Close();
-                    return true;
+                    using (TcpClient client = new TcpClient())
+                    {
+                        client.NoDelay = true;
+                        client.ExclusiveAddressUse = true;
+                        client.LingerState.Enabled = true;
+                        client.LingerState.LingerTime = 0;
+                        client.Connect("127.0.0.1", port);
+                        client.Close();
+                        return true;
+                    }
                 }
                 catch (SocketException)
                 {

@@ -122,6 +122,7 @@ namespace EmuLaunch
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "MakeDisk";
             this.Text = "MakeDisk";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MakeDisk_FormClosing);
             this.theStatusStrip.ResumeLayout(false);
             this.theStatusStrip.PerformLayout();
             this.ResumeLayout(false);
@@ -194,14 +195,27 @@ namespace EmuLaunch
             Close();
         }
 
+        /// <summary>
+        /// Closing the window any other way also aborts a running worker, which deletes the
+        /// partial file, and waits for it.
+        /// </summary>
+        private void MakeDisk_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (theThread != null && theThread.IsAlive)
+            {
+                theThread.Abort();
+                theThread.Join();
+            }
+        }
+
         private void Worker()
         {
             CreateImage();
         }
 
-        private void DeleteImage()
+        private void DeleteImage(string file)
         {
-            File.Delete(theProperties.Image);
+            File.Delete(file);
         }
 
         /// <summary>
@@ -286,14 +300,14 @@ namespace EmuLaunch
             catch (ThreadAbortException)
             {
                 stream.Close();
-                DeleteImage();
+                DeleteImage(stream.Name);
             }
             catch (Exception ex)
             {
                 stream.Close();
                 this.Invoke(new SetStatusTextDelegate(SetStatusText), new object[] { "Failed" });
                 MessageBox.Show(ex.ToString(), "Failed to create disk image", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                DeleteImage();
+                DeleteImage(stream.Name);
             }
             this.Invoke(new VoidDelegate(EnableCreateButton));
         }
@@ -371,7 +385,7 @@ namespace EmuLaunch
             [DisplayName("Block size")]
             [Description("Disk block size")]
             [ReadOnly(true)]
-            [DefaultValue(512)]
+            [DefaultValue((object)512ul)]
             public ulong BlockSize
             {
                 get { return theDiskNameToInfoMap[Name].BlockSize; }

@@ -22,6 +22,7 @@ namespace EmuLaunch
 		if(m.WaitOne(100, false))
 		{
             		Application.Run(new MainForm());
+			GC.KeepAlive(m);
 		}
 		else
 		{

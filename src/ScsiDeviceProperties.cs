@@ -19,7 +19,7 @@ namespace EmuLaunch {
         [Description("The emulated SCSI Bus Id. There are currently 2 buses; one for each controller PKA and PKB.")]
         [DisplayName("SCSI Bus ID")]
         [TypeConverter(typeof(ScsiBusTypeConverter))]
-        [DefaultValue(DefaultBusId)]
+        [DefaultValue((object)DefaultBusId)]
         [Category("SCSI Address")]
         public uint BusId {
             get { return theBusId; }
@@ -29,7 +29,7 @@ namespace EmuLaunch {
         [DisplayName("SCSI Target ID")]
         [Description("The emulated SCSI Target Id. SCSI path (bus, id, lun) must be unique for each unit. Note that SCSI ID 7 is usually used by the SCSI controller.")]
         [TypeConverter(typeof(ScsiIdTypeConverter))]
-        [DefaultValue(DefaultScsiId)]
+        [DefaultValue((object)DefaultScsiId)]
         [Category("SCSI Address")]
         public uint ScsiId {
             get { return theScsiId; }
@@ -39,7 +39,7 @@ namespace EmuLaunch {
         [DisplayName("SCSI Lun")]
         [Description("The emulated SCSI Lun. SCSI path (bus, id, lun) must be unique for each unit.")]
         [TypeConverter(typeof(ScsiLunTypeConverter))]
-        [DefaultValue(DefaultLun)]
+        [DefaultValue((object)DefaultLun)]
         [Category("SCSI Address")]
         public uint Lun {
             get { return theLun; }

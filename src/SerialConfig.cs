@@ -119,7 +119,7 @@ namespace EmuLaunch
 
 		[TypeConverterAttribute(typeof(ScsiIdTypeConverter))]
 		[Category("Foo")]
-		[DefaultValue(0)]
+		[DefaultValue((object)0u)]
                 [Description("SCSI Target ID")]
 		public uint ScsiId
 		{
@@ -168,10 +168,9 @@ namespace EmuLaunch
 		{
 		        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type t) 
 			{
-				    if (t == typeof(string)) 
+				    if (t == typeof(string) && value != null) 
 				    {
-					// Casts without a check, so a value other than a CustomClass throws and null
-					// throws too.
+					// Casts without a check, so a value other than a CustomClass throws.
 					return (((CustomClass)value).Value.ToString());
 				    }
 				    return (base.ConvertTo(context, culture, value, t));
@@ -209,7 +208,7 @@ namespace EmuLaunch
 
 		uint theMemorySize = 512;
 		[Category("System")]
-		[DefaultValue(512)]
+		[DefaultValue((object)512u)]
 		[Description("System Memory Size in Megabytes")]
 		public uint MemorySize
 		{

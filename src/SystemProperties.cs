@@ -187,7 +187,7 @@ namespace EmuLaunch {
 		[Category("CPU")]
 		[Description("The number of CPUs in the system")]
 		[TypeConverter(typeof(NumCPUsTypeConverter))]
-		[DefaultValue(DefaultNumCPUs)]
+		[DefaultValue((object)DefaultNumCPUs)]
 		public uint NumCPUs {
 			// The clamp is written back into the field. After switching to a smaller model, the
 			// lower count stays even if a larger model is chosen again.
@@ -210,7 +210,7 @@ namespace EmuLaunch {
 		[Category("Memory")]
 		[Description("The system memory size in Megabytes")]
 		[TypeConverter(typeof(MemoryTypeConverter))]
-		[DefaultValue(DefaultMemorySize)]
+		[DefaultValue((object)DefaultMemorySize)]
 		public uint MemorySize {
 			get { 
 				// The stored size is clamped and written back in the same way as the CPU count.
@@ -262,7 +262,7 @@ namespace EmuLaunch {
 		[Category("System")]
 		[DisplayName("Interval Clock Frequency")]
 		[Description("Frequency of the timer interrupt (Hz). Do not change unless you know what you are doing.")]
-	   [DefaultValue(DefaultIntervalClockFreq)]
+	   [DefaultValue((object)DefaultIntervalClockFreq)]
 		public uint IntervalClockFreq {
 			get {
 				return theIntervalClockFreq;
@@ -383,8 +383,7 @@ namespace EmuLaunch {
 
 			edSvc.DropDownControl(ctl);
 
-			// The result comes back as an int, not in the uint type of the value passed in.
-			return Convert.ToInt32(ctl.Value);
+			return Convert.ToUInt32(ctl.Value);
 		}
 	}
 

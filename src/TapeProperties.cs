@@ -50,7 +50,7 @@ namespace EmuLaunch {
 
         [Description("Maximal size of the tape image file, in MB.")]
         [Category("Tape image")]
-        [DefaultValue(0)]
+        [DefaultValue((object)0ul)]
         public ulong MaxSize {
             get { return theMaxSize; }
             set { theMaxSize = value; }

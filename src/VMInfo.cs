@@ -66,6 +66,7 @@ namespace EmuLaunch {
                         theParameters[name] = value;
                         Trace.WriteLine(String.Format("read parameter {0}: {1}", name, value));
                     }
+                    p.Close();
                 } catch (Exception e) {
                     Trace.WriteLine(String.Format("failed to read parameters: {0}", e));
                 }

@@ -57,7 +57,7 @@ namespace EmuLaunch.Tests
         [Fact]
         public void CommentsAreSkippedAndObjectsKeepTypeAndName()
         {
-            ConfigObject root = Read("# one\nsystem { // two\n /* three\n */ scsi_disk disk0 { file = 'x'; }\n}\n");
+            ConfigObject root = Read("# one\nsystem { // two\n /* three\n */ scsi_disk disk0 { file = 'x'; /* four **/ }\n}\n");
             ConfigObject disk = root.GetObject("system").GetObject("disk0");
             Assert.Equal("", root.GetObject("system").Type);
             Assert.Equal("scsi_disk", disk.Type);

@@ -69,6 +69,16 @@ namespace EmuLaunch.Tests
             }
         }
 
+        [Fact]
+        public void GridConvertersShowEveryStandardValueAndAnUnsetValueAsText()
+        {
+            ControllerProperties controller = new ControllerProperties(new SystemInfo { NumSlots = 2 });
+            TypeConverter slot = TypeDescriptor.GetProperties(controller)["Slot"].Converter;
+            Assert.Equal(new[] { "auto", "1", "2" }, StandardValues(controller, "Slot").Select(v => slot.ConvertToString(v)));
+            SerialConfig serial = new SerialConfig();
+            Assert.Equal("", TypeDescriptor.GetProperties(serial)["CustomValue"].Converter.ConvertToString(serial.CustomValue));
+        }
+
         static object[] StandardValues(object obj, string name)
         {
             PropertyDescriptor prop = TypeDescriptor.GetProperties(obj)[name];

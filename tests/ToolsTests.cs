@@ -65,11 +65,26 @@ namespace EmuLaunch.Tests
             MakeDisk form = NewMakeDisk("rz59", false);
             UI.Click(form, "theOkButton");
             Assert.True(UI.WaitFor(() => UI.Get<ProgressBar>(form, "theProgressBar").Value > 0));
+            // A name typed into the grid during the run names no file of this run.
+            File.WriteAllText(Path.Combine(theDir, "other.dd"), "keep");
+            UI.Get<MakeDisk.Properties>(form, "theProperties").Image = Path.Combine(theDir, "other.dd");
             using (MessageBoxAnswer box = new MessageBoxAnswer(DialogResult.Yes))
             {
                 UI.Click(form, "theCancelButton");
                 Assert.Equal("Cancel disk creation", box.Caption);
             }
+            Assert.True(form.IsDisposed);
+            Assert.False(File.Exists(Path.Combine(theDir, "disk.dd")));
+            Assert.Equal("keep", File.ReadAllText(Path.Combine(theDir, "other.dd")));
+        }
+
+        [Fact]
+        public void ClosingMakeDiskWindowDuringARunDeletesThePartialImage()
+        {
+            MakeDisk form = NewMakeDisk("rz59", false);
+            UI.Click(form, "theOkButton");
+            Assert.True(UI.WaitFor(() => UI.Get<ProgressBar>(form, "theProgressBar").Value > 0));
+            form.Close();
             Assert.True(form.IsDisposed);
             Assert.False(File.Exists(Path.Combine(theDir, "disk.dd")));
         }
