@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -63,8 +64,9 @@ namespace EmuLaunch.Tests
                     Assert.Contains("configuration " + form.ConfigFile + " in " + theDir, Read(log));
                     Assert.Contains("com2 listening on port 20151", Read(log));
                     string term = Path.Combine(theDir, "term.txt");
-                    Assert.True(UI.WaitFor(() => Read(term).Contains("belnotra_com2")), Read(term));
-                    Assert.Equal("-load belnotra_com1\n-load belnotra_com2\n", Read(term));
+                    // The two terminals run side by side, so their lines may come in either order.
+                    Assert.True(UI.WaitFor(() => Read(term).Split('\n').Length == 3), Read(term));
+                    Assert.Equal(new[] { "", "-load belnotra_com1", "-load belnotra_com2" }, Read(term).Split('\n').OrderBy(l => l));
                 }
                 finally
                 {
