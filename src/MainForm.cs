@@ -263,16 +263,16 @@ namespace EmuLaunch
         {
             TreeNode system = theConfigTree.Nodes["system"];
 
-            TreeNode com = new TreeNode();
-            com.Name = name;
-            com.Text = name;
-            com.ToolTipText = "Emulated Ethernet controller configuration";
+            TreeNode ether = new TreeNode();
+            ether.Name = name;
+            ether.Text = name;
+            ether.ToolTipText = "Emulated Ethernet controller configuration";
             EtherProperties prop = new EtherProperties();
             prop.Address = address;
-            com.Tag = prop;
-            com.ImageIndex = com.SelectedImageIndex = 18;
+            ether.Tag = prop;
+            ether.ImageIndex = ether.SelectedImageIndex = 18;
 
-            system.Nodes.Add(com);
+            system.Nodes.Add(ether);
         }
 
         /// <summary>
@@ -877,7 +877,7 @@ namespace EmuLaunch
             obj.Properties["launch"] = new ConfigProperty("", "launch", prop.Launch, ConfigProperty.Kind.YesNo);
             obj.Properties["executable"] = new ConfigProperty("", "executable", prop.Executable, ConfigProperty.Kind.SString);
             obj.Properties["arguments"] = new ConfigProperty("", "arguments", prop.Arguments, ConfigProperty.Kind.SString);
-            obj.Properties["llgo"] = new ConfigProperty("", "logo", prop.ShowLogo, ConfigProperty.Kind.YesNo);
+            obj.Properties["logo"] = new ConfigProperty("", "logo", prop.ShowLogo, ConfigProperty.Kind.YesNo);
         }
 
         /// <summary>
