@@ -72,7 +72,7 @@ namespace EmuLaunch
                 if (value.GetType() == typeof(string)) {
                     string str = (string)value;
                     if (str == "" || str == "auto") {
-                        return -1;
+                        return DefaultSlot;
                     }
                     int num;
                     if (Int32.TryParse(str, out num)) {

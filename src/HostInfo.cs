@@ -290,12 +290,11 @@ namespace EmuLaunch
         {
             try
             {
-                string prefix = pcap_prefix;
-                if (dev.Substring(0, prefix.Length) != prefix)
+                if (dev.Substring(0, pcap_prefix.Length) != pcap_prefix)
                 {
                     return (0);
                 }
-                string adapter_guid = dev.Substring(prefix.Length);
+                string adapter_guid = dev.Substring(pcap_prefix.Length);
                 string full_guid = string.Format(@"\\.\{0}", adapter_guid);
                 SafeFileHandle adapter = CreateFile
                 (

@@ -607,8 +607,6 @@ namespace EmuLaunch
 
                 ConfigProperty prop;
 
-                prop = objcom.GetProperty("server");
-
                 prop = objcom.GetProperty("port");
                 // The narrowing to ushort keeps the low 16 bits in an unchecked context, so 20000
                 // stays 20000 while 65536 would become 0.
@@ -1284,7 +1282,7 @@ namespace EmuLaunch
             }
             catch (Exception)
             {
-                theStatusLabel.Text = String.Format("Stopped with error");
+                theStatusLabel.Text = "Stopped with error";
             }
         }
 
