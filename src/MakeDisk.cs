@@ -27,8 +27,7 @@ namespace EmuLaunch
         private System.Windows.Forms.StatusStrip theStatusStrip;
         private System.Windows.Forms.ToolStripStatusLabel theStatusLabel;
         /// <summary>
-        /// Worker thread of the current or last creation; it is null when none has been started or
-        /// after a cancel.
+        /// Worker thread of the current or last creation; it is null when none has been started.
         /// </summary>
         private Thread theThread;
 
@@ -185,24 +184,20 @@ namespace EmuLaunch
                     return;
 
                 SetStatusText("Canceled");
-                // Abort raises ThreadAbortException inside CreateImage, whose handler closes and
-                // deletes the partial file; Join waits for that cleanup before the form closes.
-                theThread.Abort();
-                theThread.Join();
-                theThread = null;
             }
 
             Close();
         }
 
         /// <summary>
-        /// Closing the window any other way also aborts a running worker, which deletes the
-        /// partial file, and waits for it.
+        /// Every close, by Close or the title bar, aborts a running worker and waits for it.
         /// </summary>
         private void MakeDisk_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (theThread != null && theThread.IsAlive)
             {
+                // Abort raises ThreadAbortException inside CreateImage, whose handler closes and
+                // deletes the partial file; Join waits for that cleanup before the form closes.
                 theThread.Abort();
                 theThread.Join();
             }
